@@ -100,6 +100,12 @@ namespace CyviRel.Examples.ReportViewerExample
 	{
 		public static void Main(string[] args)
 		{
+			if (args.Length == 0)
+			{
+				Console.Error.WriteLine("Usage: ReportViewerExample <report url> [Name=Value ...]");
+				Environment.ExitCode = 1;
+				return;
+			}
 			Console.WriteLine(VersionInfo.M_VERSION_INFO_PRODUCT_NAME + " " + VersionInfo.M_VERSION_STRING);
 			IMFSSRSDataSource dataSource = new HostDataSource(args.Skip(1));
 			IMFManagedReport viewer = new ReportViewer();
